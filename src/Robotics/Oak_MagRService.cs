@@ -195,17 +195,17 @@ namespace Robotics
 
         [ServiceHandler(ServiceHandlerBehavior.Exclusive)]
         public void SetUserChannelNameHandler(
-            SetUserChannelName userDeviceName)
+            SetUserChannelName userChannelName)
         {
-            Module1.ms(userDeviceName, _state.devicePath_);
+            Module1.ms(userChannelName, _state.devicePath_);
         }
 
 
         [ServiceHandler(ServiceHandlerBehavior.Exclusive)]
         public void GetUserChannelNameHandler(
-            GetUserChannelName userDeviceName)
+            GetUserChannelName userChannelName)
         {
-            Module1.mt(userDeviceName, _state.devicePath_);
+            Module1.mt(userChannelName, _state.devicePath_);
         }
 
     }
